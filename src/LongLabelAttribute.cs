@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>
+/// An empty marker attribute with no members.
+/// </summary>
+public class LongLabelAttribute : PropertyAttribute { }

@@ -1,0 +1,9 @@
+public enum PauseState
+{
+    /// <summary>
+    /// Zero makes a default PauseState mean the game is running.
+    /// </summary>
+    Playing = 0,
+    Paused,
+    Map
+}
