@@ -72,7 +72,7 @@ public class CharacterTalkingBehavior : MonoBehaviour
         }
     }
 
-	public void TryToSay(string message, bool canInterrupt)
+	public void TryToSay(string message, bool canInterrupt = true)
 	{
         if(SpeechBubble == null || _speechBubbleText == null) 
         {
