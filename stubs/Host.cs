@@ -35,7 +35,8 @@ namespace UnityEngine
         public static bool QuitRequested { get; internal set; }
 
         public static string PlayerPrefsPath { get; set; } = Path.Combine(
-            Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "UnityStandIn", "PlayerPrefs.json");
+            Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData,
+            Environment.SpecialFolderOption.DoNotVerify), "UnityStandIn", "PlayerPrefs.json");
 
         public static void RegisterScene(string name, Action build)
         {

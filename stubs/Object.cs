@@ -86,6 +86,12 @@ namespace UnityEngine
                 .SelectMany(go => go._components).OfType<T>().FirstOrDefault();
         }
 
+        public static T[] FindObjectsOfType<T>() where T : Object
+        {
+            return Host.Objects.Where(go => go.activeInHierarchy)
+                .SelectMany(go => go._components).OfType<T>().ToArray();
+        }
+
         private static GameObject Root(Object original)
         {
             return original as GameObject ?? ((Component)original).gameObject;

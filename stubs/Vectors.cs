@@ -105,6 +105,12 @@ namespace UnityEngine
             return HashCode.Combine(x, y, z);
         }
 
+        // As Unity's: "(x, y, z)" with one decimal; PlayerState.ToString prints it.
+        public override string ToString()
+        {
+            return string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1})", x, y, z);
+        }
+
         public static float Distance(Vector3 a, Vector3 b)
         {
             return (a - b).magnitude;
