@@ -66,7 +66,13 @@ public class CreditsTests : GameTest
         PlayerState.UpdateStatVirusInfections(3.5f);
         InfectedNpcManager.Instance.CountHealed("3_Town/Npc");
 
-        Credits();
+        AnimatedObject hero = null;
+        Credits(blocks =>
+        {
+            blocks[1].AnimatedObjectStepOnActivation = "Bow";
+            hero = Make<AnimatedObject>("Hero", null, typeof(SpriteRenderer));
+            _credits.AnimatedObjectManager.Steps.Add(new Step { StartAfter = "Bow", Actor = hero, Action = Act.Walk, Distance = 1 });
+        });
 
         Assert.Equal("Credits", PlayerState.ReadSceneToLoadOnApplicationStart(""));
         Assert.Equal(new[] { "1", "2", "4", "1", "3", "7", "4.5", "12" },
@@ -77,8 +83,10 @@ public class CreditsTests : GameTest
         Host.Run(2.5f);
         Assert.True(_blocks[0].GetComponent<Animator>().GetBool("FadeAway"));
         Assert.Equal(new[] { false, false, false }, Shown());
+        Assert.Equal(0, hero.transform.position.x);
         Host.Run(0.5f);
         Assert.Equal(new[] { false, true, false }, Shown());
+        Assert.True(hero.transform.position.x > 0);
     }
 
     [Theory]

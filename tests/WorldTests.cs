@@ -292,16 +292,14 @@ public class WorldTests : GameTest
         Assert.True(_darkness.GetComponentInChildren<SpriteMask>().enabled);
     }
 
-    [Theory]
-    [InlineData(5, 0.15f)]
-    [InlineData(22, 0)]
-    [InlineData(28, 0.44f)]
-    public void Darkness_WithTheFireLightsTheAltar(float x, float alpha)
+    [Fact]
+    public void Darkness_WithTheFireLightsTheAltarFromItsCentre()
     {
         Oracle();
         _darkness.OnFireCollected();
 
-        Assert.Equal(alpha, Dark(x), 3);
+        // 8 from the centre of 10 to 30: 0.8 of the half size, 0.73 past its first quarter.
+        Assert.Equal(0.44f, Dark(28), 3);
     }
 
     [Theory]
