@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Animator: records the parameters, speed and state the game sets;
+// Stand-in for Unity's UnityEngine.Animator: records the parameters and speed the game sets;
 // no animation playback. The host can attach to a trigger what the clip's event would send.
 using System.Collections.Generic;
 
@@ -11,9 +11,6 @@ namespace UnityEngine
             new List<(string Trigger, string MethodName, float Delay)>();
 
         public float speed { get; set; } = 1f;
-
-        // Stand-in only: the state last started with Play.
-        public string PlayedState { get; private set; }
 
         public void SetBool(string name, bool value)
         {
@@ -29,11 +26,6 @@ namespace UnityEngine
         public void SetFloat(string name, float value)
         {
             _parameters[name] = value;
-        }
-
-        public float GetFloat(string name)
-        {
-            return _parameters.TryGetValue(name, out var value) ? (float)value : 0f;
         }
 
         public void SetInteger(string name, int value)
@@ -56,11 +48,6 @@ namespace UnityEngine
                     Host.Schedule(this, e.Delay, () => gameObject.SendMessage(e.MethodName));
                 }
             }
-        }
-
-        public void Play(string stateName)
-        {
-            PlayedState = stateName;
         }
 
         // Stand-in only, for the host: when the trigger is set, the clip it starts sends

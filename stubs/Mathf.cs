@@ -20,20 +20,9 @@ namespace UnityEngine
             return a > b ? a : b;
         }
 
-        public static float Min(float a, float b)
-        {
-            return a < b ? a : b;
-        }
-
         public static float Clamp(float value, float min, float max)
         {
             return value < min ? min : value > max ? max : value;
-        }
-
-        // 1 for zero and positive numbers, as in Unity.
-        public static float Sign(float f)
-        {
-            return f >= 0f ? 1f : -1f;
         }
 
         // t is clamped to 0..1.
@@ -45,11 +34,6 @@ namespace UnityEngine
         public static float InverseLerp(float a, float b, float value)
         {
             return a != b ? Clamp((value - a) / (b - a), 0f, 1f) : 0f;
-        }
-
-        public static float MoveTowards(float current, float target, float maxDelta)
-        {
-            return Abs(target - current) <= maxDelta ? target : current + Sign(target - current) * maxDelta;
         }
 
         // Halves round to the even number, as in Unity.

@@ -18,8 +18,6 @@ namespace UnityEngine
         public Collider2D collider { get; }
 
         public GameObject gameObject => collider.gameObject;
-
-        public Transform transform => collider.transform;
     }
 
     public class Rigidbody2D : Component
