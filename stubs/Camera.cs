@@ -4,7 +4,7 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        public float orthographicSize { get; set; } = 5f;
+        public float orthographicSize { get; } = 5f;
 
         // The viewport part of the screen, in 0..1.
         public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);

@@ -31,7 +31,7 @@ namespace UnityEngine
 
         public int sortingLayerID { get; set; }
 
-        public Material material { get; set; } = new Material();
+        public Material material { get; } = new Material();
     }
 
     public class SpriteRenderer : Renderer
