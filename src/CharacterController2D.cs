@@ -44,10 +44,7 @@ public class CharacterController2D : MonoBehaviour
     {
         get
         {
-            if (!_spawned)
-            {
-                Spawn();
-            }
+            Spawn();
             return _spawnLocation;
         }
     }
@@ -62,14 +59,15 @@ public class CharacterController2D : MonoBehaviour
 
     void Start()
     {
-        if (!_spawned)
-        {
-            Spawn();
-        }
+        Spawn();
     }
 
     private void Spawn()
     {
+        if (_spawned)
+        {
+            return;
+        }
         _spawned = true;
         var respawner = GameManager.Instance.WhereToSpawn();
         if (respawner != null)

@@ -15,7 +15,6 @@ namespace CharacterInfectingBehavior
         private const string MainPrefsPrefix = "";
         // "A little bit more than a dozen", as the adviser says.
         private const int NpcsToHealPerDay = 13;
-        private static readonly char[] Separator = new char[] { ',' };
 
         private static InfectedNpcManager _instance;
 
@@ -41,7 +40,7 @@ namespace CharacterInfectingBehavior
         private InfectedNpcManager()
         {
             _healedNpcs = new List<string>(PlayerPrefs.GetString(HealedNpcsKey, "")
-                .Split(Separator, StringSplitOptions.RemoveEmptyEntries));
+                .Split(',', StringSplitOptions.RemoveEmptyEntries));
             InfectedNpcToHeal = ReadInfectedNpcsToHealToday(NpcsToHealPerDay);
         }
 

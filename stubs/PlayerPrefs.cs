@@ -75,7 +75,7 @@ namespace UnityEngine
 
         public static void DeleteAll()
         {
-            _ = Data;
+            _path = Host.PlayerPrefsPath;
             _store = new Store();
             Write();
         }
