@@ -60,6 +60,8 @@ public class CharacterController2D : MonoBehaviour
     void Start()
     {
         Spawn();
+        // Worn again in each scene while the Mask is held.
+        HasMaskOn = Inventory.Instance.Contains("Mask");
     }
 
     private void Spawn()

@@ -533,6 +533,7 @@ public class JobTests : PlayTest
         Host.Frame();
         var animator = Player.GetComponent<Animator>();
 
+        Assert.False(Player.HasMaskOn);
         Enter("Mask");
         Host.Run(1);
         Gm.AnimateCamera("OnSleep");
@@ -548,6 +549,21 @@ public class JobTests : PlayTest
         Host.Run(5);
         Assert.False(Player.CanMove);
         Assert.True(animator.GetBool("Victory"));
+
+        // The mask held is worn in the next scene.
+        Enter("From_1_Intro_to_2_House");
+        Host.Frame();
+        Assert.True(Player.HasMaskOn);
+        var sick = Find<Transform>("Father").GetComponentInChildren<CharacterTalkingBehavior>().gameObject
+            .AddComponent<InfectedNpc>();
+        sick.Level = InfectionLevels.HIGH;
+        sick.YellowCircle = new GameObject("Circle");
+        Host.Frame();
+        var viruses = Player.viruses;
+        Enter("Father");
+        Assert.Equal(viruses, Player.viruses);
+        Gm.Sleep();
+        Assert.True(Camera.main.GetComponent<Animator>().GetBool("Masked"));
     }
 
     [Fact]
