@@ -99,7 +99,10 @@ public static class Program
     private static void Contact(string name, string message, Func<Collider2D, object> argument)
     {
         var player = GameObject.FindGameObjectWithTag("Player").GetComponent<Collider2D>();
-        var target = Find<Transform>(name).GetComponentInChildren<Collider2D>();
+        // Only an object that can be touched: a held item's HUD image shares its name.
+        var target = Object.FindObjectsOfType<Transform>().Where(t => t.name == name)
+            .Select(t => t.GetComponentInChildren<Collider2D>()).FirstOrDefault(collider => collider)
+            ?? throw new ArgumentException("nothing active is named " + name);
         target.SendMessage(message, argument(player));
         player.SendMessage(message, argument(target));
     }
