@@ -43,8 +43,8 @@ public class GameManager : MonoBehaviour
     public GameObject UIVirusImage;
     public Text UIVirusCountText;
     public GameObject UIVirusCountBed;
-    public Color UIVirusDangerousColor = new Color(255, 235, 4, 1);
-    public Color UIVirusCriticalColor = new Color(255, 0, 0);
+    public Color UIVirusDangerousColor = new Color(1f, 235f / 255f, 4f / 255f, 1);
+    public Color UIVirusCriticalColor = new Color(1f, 0f, 0f);
     public PauseManager PauseManager;
 
     //scene names

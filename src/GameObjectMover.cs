@@ -69,8 +69,10 @@ public class GameObjectMover : MonoBehaviour
             }
             else
             {
-                // Without loop the mover stops for good after the last waypoint.
+                // Without loop the mover stops for good at the last waypoint; resumed, it stays
+                // there.
                 this.Paused = true;
+                _myWaypointIndex = myWaypoints.Length - 1;
             }
         }
     }

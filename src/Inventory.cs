@@ -167,9 +167,8 @@ public class Inventory : MonoBehaviour
 
     public void Remove(string item)
     {
-        // Detaching shifts the later children down one index, so the child after a removed one is
-        // skipped.
-        for (var i = 0; i < UIInventoryImages.transform.childCount; i++)
+        // Walks backwards because detaching shifts the later children down one index.
+        for (var i = UIInventoryImages.transform.childCount - 1; i >= 0; i--)
         {
             var child = UIInventoryImages.transform.GetChild(i);
             var component = child.GetComponentInChildren<Image>();

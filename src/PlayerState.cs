@@ -153,9 +153,9 @@ public class PlayerState
     public static void SaveSceneToLoadOnApplicationStart(string sceneName, string checkpointName = null)
     {
         PlayerPrefs.SetString(SceneToLoadOnApplicationStartKey, sceneName);
-        // A null checkpoint leaves the stored checkpoint as it was. The scene key is written
-        // either way.
-        if (checkpointName != null)
+        // A null or empty checkpoint leaves the stored checkpoint as it was. The scene key is
+        // written either way.
+        if (!string.IsNullOrEmpty(checkpointName))
         {
             PlayerPrefs.SetString(LatestCheckpointKey, checkpointName);
         }

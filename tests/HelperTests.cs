@@ -50,6 +50,12 @@ public class HelperTests : GameTest
         Host.Run(9);
         Assert.Equal(new Vector3(2, 2), mover.transform.position);
         Assert.True(mover.Paused);
+
+        // Resumed, it stays at the last waypoint and stops again.
+        mover.TogglePause();
+        Host.Run(2);
+        Assert.Equal(new Vector3(2, 2), mover.transform.position);
+        Assert.True(mover.Paused);
     }
 
     [Fact]
