@@ -44,7 +44,6 @@ public class CharacterTalkingBehavior : MonoBehaviour
     {
         if (other.CompareTag("Player") && other.isTrigger)
         {
-            var _player = other.GetComponent<CharacterController2D>();
             if (FacePlayerToSpeak)
             {
                 _character.FaceToward(other.transform.position);

@@ -25,7 +25,7 @@ public class ExplosiveAnimatedObject : AnimatedObject
             this.gameObject.SetActive(false);
             collision.gameObject.SetActive(false);
 
-            var boom = Instantiate(Explosion, this.transform.position, this.transform.rotation);
+            Instantiate(Explosion, this.transform.position, this.transform.rotation);
             m_Manager.OnAnimationComplete(m_CurrentAnimationName);
         }
     }

@@ -9,8 +9,7 @@ public class ShipCoursePoint : MonoBehaviour
 
     private void Start()
     {
-        var sc = GetComponentInParent<ShipCourse>();
-        _shipCourse = sc;
+        _shipCourse = GetComponentInParent<ShipCourse>();
         // The point must sit under a ShipCourse. Only the first collider found on the ship counts.
         _shipCollider = _shipCourse.Ship.gameObject.GetComponentInChildren<Collider2D>().gameObject;
     }

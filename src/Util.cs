@@ -8,16 +8,12 @@ public class Util
     /// </summary>
     public static string FromVector3ToString(Vector3 vector)
     {
-        string text = string.Format("{0} {1} {2}", vector.x, vector.y, vector.z);
-
-        return text;
+        return string.Format("{0} {1} {2}", vector.x, vector.y, vector.z);
     }
 
     public static string FromVector2ToString(Vector2 vector)
     {
-        string text = string.Format("{0} {1}", vector.x, vector.y);
-
-        return text;
+        return string.Format("{0} {1}", vector.x, vector.y);
     }
 
     public static Vector3 FromStringToVector3(string text)
