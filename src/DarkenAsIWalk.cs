@@ -29,7 +29,7 @@ public class DarkenAsIWalk : MonoBehaviour
     public float StatueTintStartsAt         = 0;
     public float StatueTintEndsAt           = 20;
     public Color StatueStartingTint         = new Color(.7f, .7f, .7f);
-    public Color StatueEndingTint           = new Color(1, 1, 1);
+    public Color StatueEndingTint           = Color.white;
 
     [SerializeField]
     bool _hasFire;

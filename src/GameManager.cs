@@ -44,7 +44,7 @@ public class GameManager : MonoBehaviour
     public Text UIVirusCountText;
     public GameObject UIVirusCountBed;
     public Color UIVirusDangerousColor = new Color(1f, 235f / 255f, 4f / 255f, 1);
-    public Color UIVirusCriticalColor = new Color(1f, 0f, 0f);
+    public Color UIVirusCriticalColor = Color.red;
     public PauseManager PauseManager;
 
     //scene names
@@ -185,7 +185,7 @@ public class GameManager : MonoBehaviour
 
         for (int i = 0; i < amountOfHearts; i++)
         {
-            var newHeart = Instantiate(UIHealthImage, new Vector3(0f, 0f, 0f), Quaternion.identity) as GameObject;
+            var newHeart = Instantiate(UIHealthImage, Vector3.zero, Quaternion.identity);
 
             newHeart.transform.SetParent(UIHealth.transform);
 
@@ -199,11 +199,11 @@ public class GameManager : MonoBehaviour
 
         for (int i = 0; i < amountOfFood; i++)
         {
-            var newFood = Instantiate(UISatiationImage) as GameObject;
+            var newFood = Instantiate(UISatiationImage);
 
             newFood.transform.SetParent(UISatiation.transform);
 
-            newFood.transform.localScale = new Vector3(1f, 1f, 1f);
+            newFood.transform.localScale = Vector3.one;
 
             _uiSatiationImages[i] = newFood;
         }
@@ -214,7 +214,7 @@ public class GameManager : MonoBehaviour
 
         for (int i = 0; i < amountOfVirus; i++)
         {
-            var newVirus = Instantiate(UIVirusImage, new Vector3(0f, 0f, 0f), Quaternion.identity) as GameObject;
+            var newVirus = Instantiate(UIVirusImage, Vector3.zero, Quaternion.identity);
 
             var defaultSize = newVirus.transform.localScale.x;
 

@@ -62,6 +62,8 @@ namespace UnityEngine
             this.z = z;
         }
 
+        public static Vector3 zero => new Vector3(0f, 0f, 0f);
+
         public static Vector3 one => new Vector3(1f, 1f, 1f);
 
         public static Vector3 right => new Vector3(1f, 0f, 0f);
